@@ -1,0 +1,9 @@
+namespace TileCreatorProxy.Domain
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    class DomainModel
+    {
+    }
+}
