@@ -4,7 +4,6 @@ using System.Windows.Input;
 using TileCreatorProxy.Applications.Views;
 using System.Waf.Applications;
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Win32;
 using System.Windows.Controls;
 using TileCreatorProxy.Presentation.Views;

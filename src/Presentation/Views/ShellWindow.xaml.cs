@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using MahApps.Metro.Controls;
 using TileCreatorProxy.Applications.Views;
-using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using TileCreatorProxy.Properties;
