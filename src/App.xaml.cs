@@ -94,8 +94,9 @@ namespace TileCreatorProxy
         private void launchExternalAppIfArgsPresent()
         {
             string[] args = Environment.GetCommandLineArgs();
-            // args[0] is the executable path, so a protocol link shows up as args[1].
-            if(args.Length > 1)
+            // args[0] is the executable path, so a protocol link shows up as args[1]; any other
+            // argument is ignored.
+            if(args.Length > 1 && args[1].StartsWith("tilecreator://", StringComparison.OrdinalIgnoreCase))
             {
                 // Close the original instance of TileCreator because it may be stuck on a dialog opening.
                 IntPtr ptr = FindWindowByCaption(IntPtr.Zero, "TileCreator");
@@ -116,10 +117,8 @@ namespace TileCreatorProxy
                 String protocol = "tilecreator://";
                 String proxyName = args[1].Substring(protocol.Length);
                 Debug.WriteLine("Looking for proxy: '" + proxyName + "'");
-                // Only one trailing slash is trimmed: "Notepad/" becomes "Notepad". An empty name
-                // gives IndexOf -1 and Length-1 -1, so it also takes this branch and Substring(0,
-                // -1) throws.
-                if(proxyName.IndexOf('/') == (proxyName.Length - 1))
+                // Only one trailing slash is trimmed: "Notepad/" becomes "Notepad".
+                if(proxyName.Length > 0 && proxyName.IndexOf('/') == (proxyName.Length - 1))
                 {
                     proxyName = proxyName.Substring(0, proxyName.Length - 1);
                 }

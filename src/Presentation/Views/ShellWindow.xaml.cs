@@ -32,12 +32,12 @@ namespace TileCreatorProxy.Presentation.Views
                 links = new Collection<ProxyLink>();
 
             string[] args = Environment.GetCommandLineArgs();
-            if(args.Length > 1)
+            // Same as in App: only a protocol link is read.
+            if(args.Length > 1 && args[1].StartsWith("tilecreator://", StringComparison.OrdinalIgnoreCase))
             {
                 String protocol = "tilecreator://";
-                // Same prefix assumption as in App: a shorter argument throws.
                 String proxyName = args[1].Substring(protocol.Length);
-                if (proxyName.IndexOf('/') == (proxyName.Length - 1))
+                if (proxyName.Length > 0 && proxyName.IndexOf('/') == (proxyName.Length - 1))
                 {
                     proxyName = proxyName.Substring(0, proxyName.Length - 1);
                 }
@@ -52,9 +52,6 @@ namespace TileCreatorProxy.Presentation.Views
                 if(!doesExist)
                 {
                     MessageBox.Show("Looks like you tried to launch an app with the name: \"" + proxyName + "\". No link was found using that name so conveniently we have created one for you. Please finish filling out the path information for said link.", "Hmmm...");
-                    // Dots are stripped only from the new Id, so "my.app" is stored as "myapp" and
-                    // no longer matches the original link name on a later launch.
-                    proxyName = proxyName.Replace(".", "");
                     links.Add(new ProxyLink(proxyName, "", "", false, false));
                 }
             }
@@ -131,10 +128,10 @@ namespace TileCreatorProxy.Presentation.Views
                     {
                         try
                         {
-                            // Legacy format is one "name:path" per line; a line with no colon,
-                            // such as a trailing blank line, gives IndexOf -1 and throws, which
+                            // Legacy format is one "name:path" per line; blank lines are skipped,
+                            // and another line with no colon gives IndexOf -1 and throws, which
                             // leaves the list partly filled.
-                            string[] lvItems = text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
+                            string[] lvItems = text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
                             this.ProxyList.Items.Clear();
                             foreach (string item in lvItems)
                             {
@@ -172,9 +169,16 @@ namespace TileCreatorProxy.Presentation.Views
                 string filename = dlg.FileName;
                 String serialized = JsonConvert.SerializeObject(this.ProxyList.Items, Newtonsoft.Json.Formatting.Indented);
                 // Overwrites any existing file.
-                using (System.IO.StreamWriter file = new System.IO.StreamWriter(filename))
+                try
                 {
-                    file.Write(serialized);
+                    using (System.IO.StreamWriter file = new System.IO.StreamWriter(filename))
+                    {
+                        file.Write(serialized);
+                    }
+                }
+                catch (Exception exc)
+                {
+                    MessageBox.Show("There was an issue exporting to \"" + filename + "\".\n The error was: " + exc.ToString(), "Hmmm...");
                 }
             }
         }
