@@ -94,9 +94,10 @@ namespace TileCreatorProxy
         private void launchExternalAppIfArgsPresent()
         {
             string[] args = Environment.GetCommandLineArgs();
+            String protocol = "tilecreator://";
             // args[0] is the executable path, so a protocol link shows up as args[1]; any other
             // argument is ignored.
-            if(args.Length > 1 && args[1].StartsWith("tilecreator://", StringComparison.OrdinalIgnoreCase))
+            if(args.Length > 1 && args[1].StartsWith(protocol, StringComparison.OrdinalIgnoreCase))
             {
                 // Close the original instance of TileCreator because it may be stuck on a dialog opening.
                 IntPtr ptr = FindWindowByCaption(IntPtr.Zero, "TileCreator");
@@ -114,7 +115,6 @@ namespace TileCreatorProxy
                     links = new Collection<ProxyLink>();
 
                 // Load targeted proxy.
-                String protocol = "tilecreator://";
                 String proxyName = args[1].Substring(protocol.Length);
                 Debug.WriteLine("Looking for proxy: '" + proxyName + "'");
                 // Only one trailing slash is trimmed: "Notepad/" becomes "Notepad".

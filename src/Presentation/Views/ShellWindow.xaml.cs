@@ -32,10 +32,10 @@ namespace TileCreatorProxy.Presentation.Views
                 links = new Collection<ProxyLink>();
 
             string[] args = Environment.GetCommandLineArgs();
+            String protocol = "tilecreator://";
             // Same as in App: only a protocol link is read.
-            if(args.Length > 1 && args[1].StartsWith("tilecreator://", StringComparison.OrdinalIgnoreCase))
+            if(args.Length > 1 && args[1].StartsWith(protocol, StringComparison.OrdinalIgnoreCase))
             {
-                String protocol = "tilecreator://";
                 String proxyName = args[1].Substring(protocol.Length);
                 if (proxyName.Length > 0 && proxyName.IndexOf('/') == (proxyName.Length - 1))
                 {
