@@ -131,20 +131,20 @@ namespace TileCreatorProxy.Presentation.Views
                             // Legacy format is one "name:path" per line; blank lines are skipped,
                             // and another line with no colon gives IndexOf -1 and throws, which
                             // leaves the list partly filled.
-                            string[] lvItems = text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                            string[] lines = text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
                             this.ProxyList.Items.Clear();
-                            foreach (string item in lvItems)
+                            foreach (string line in lines)
                             {
                                 // Splits on the first colon, so "App:C:\x.exe" gives "App" and
                                 // "C:\x.exe".
-                                String text1 = item.Substring(0, item.IndexOf(':'));
-                                String text2 = item.Substring(item.IndexOf(':')+1);
-                                this.ProxyList.Items.Add(new ProxyLink(text1, text2, "", false, false));
+                                String linkName = line.Substring(0, line.IndexOf(':'));
+                                String linkPath = line.Substring(line.IndexOf(':')+1);
+                                this.ProxyList.Items.Add(new ProxyLink(linkName, linkPath, "", false, false));
                             }
                         }
-                        catch(Exception lolol)
+                        catch(Exception legacyException)
                         {
-                            MessageBox.Show("There was an issue with your ApprovedApps.config file.\n The error was: " + lolol.ToString(), "Hmmm...");
+                            MessageBox.Show("There was an issue with your ApprovedApps.config file.\n The error was: " + legacyException.ToString(), "Hmmm...");
                         }
                     }
                 }
@@ -185,9 +185,9 @@ namespace TileCreatorProxy.Presentation.Views
 
         private void Remove_Link(object sender, RoutedEventArgs e)
         {
-            Button butt = (Button)sender;
+            Button button = (Button)sender;
             // The row's DataContext is the ProxyLink item it displays.
-            this.ProxyList.Items.Remove(butt.DataContext);
+            this.ProxyList.Items.Remove(button.DataContext);
         }
 
         private void onOpenFilePicker(object sender, RoutedEventArgs e)
@@ -214,9 +214,9 @@ namespace TileCreatorProxy.Presentation.Views
                 }
                 else
                 {
-                    var result1 = MessageBox.Show("Would you like to change the proxy link name from \"" + link.Id + "\" to \"" + name + "\"?", "Shall we change the name?", MessageBoxButton.YesNoCancel);
+                    var renameResult = MessageBox.Show("Would you like to change the proxy link name from \"" + link.Id + "\" to \"" + name + "\"?", "Shall we change the name?", MessageBoxButton.YesNoCancel);
 
-                    switch (result1)
+                    switch (renameResult)
                     {
                         case MessageBoxResult.Yes:
                             link.Id = name;
@@ -269,7 +269,7 @@ namespace TileCreatorProxy.Presentation.Views
         }
 
         /// <summary>
-        /// Not referenced by the shown XAML.
+        /// Not referenced by ShellWindow.xaml.
         /// </summary>
         private void onCreateTile(object sender, RoutedEventArgs e)
         {
